@@ -102,6 +102,19 @@ namespace BriveRel.Tests
         }
 
         [Fact]
+        public void FailedPickLeavesTheSquareAsItWas()
+        {
+            var picker = new TestPicker();
+            var app = Start(picker);
+            Tap(app, "Gallery");
+            var shown = Platform.Square(app).Source;
+            picker.Pick = () => throw new IOException();
+            Tap(app, "Gallery");
+            Assert.Same(shown, Platform.Square(app).Source);
+            Assert.Equal(3, ((StreamImageSource)shown).Stream(CancellationToken.None).Result.Length);
+        }
+
+        [Fact]
         public void MediaPickerFailsWithoutOneThenKeepsTheFirstFound()
         {
             Start(null);

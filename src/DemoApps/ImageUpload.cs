@@ -54,13 +54,12 @@ namespace BriveRel.DemoApps
                                 break;
                         }
 
-                        // Guards the image update so Cancel or dismissal leaves the square
-                        // unchanged.
-                        if (imageChosenType == "Gallery" || imageChosenType == "Camera")
+                        // Guards the image update so Cancel, dismissal or a failed pick (ChoosePicture
+                        // returns null) leaves the square unchanged.
+                        if ((imageChosenType == "Gallery" || imageChosenType == "Camera") && mediaFile != null)
                         {
-                            // ChoosePicture returns null on failure, so mediaFile can be null here
-                            // and the stream lambda would throw when the image loads.
-                            uploadImg.Source = ImageSource.FromStream(() => mediaFile.Source);
+                            var picked = mediaFile;
+                            uploadImg.Source = ImageSource.FromStream(() => picked.Source);
                         }
                     }
                     catch (TaskCanceledException canceledException)

@@ -47,12 +47,12 @@ namespace XLabs.Ioc
         /// <summary>Registers the instance that Resolve&lt;T&gt; returns, in place of any before it.</summary>
         public static void Register<T>(T instance) where T : class
         {
-            lock (registered) registered[typeof(T)] = instance;
+            registered[typeof(T)] = instance;
         }
 
         public static T Resolve<T>() where T : class
         {
-            lock (registered) return registered.TryGetValue(typeof(T), out var found) ? (T)found : null;
+            return registered.TryGetValue(typeof(T), out var found) ? (T)found : null;
         }
     }
 }
