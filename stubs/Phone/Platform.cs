@@ -33,7 +33,7 @@ namespace Phone
         }
     }
 
-    /// <summary>Device.PlatformServices: the main thread and the loaded assemblies; nothing else is called.</summary>
+    /// <summary>Device.PlatformServices: the main thread, the theme and the loaded assemblies; nothing else is called.</summary>
     public class PlatformServices : DispatchProxy
     {
         protected override object Invoke(MethodInfo method, object[] args)

@@ -9,8 +9,8 @@ namespace Phone
         public static void Main()
         {
             var app = Platform.Start(new PhoneDevice());
-            var layout = (Layout<View>)((ContentPage)app.MainPage).Content;
             var square = Platform.Square(app);
+            var layout = (Layout<View>)square.Parent;
             var padding = layout.Padding;
             Console.WriteLine($"{app.MainPage.GetType().Name}: {layout.GetType().Name} {layout.BackgroundColor.ToHex()}, padding {padding.Left},{padding.Top},{padding.Right},{padding.Bottom}; "
                 + $"square {square.WidthRequest}x{square.HeightRequest} {square.BackgroundColor.ToHex()}");
